@@ -23,6 +23,11 @@ namespace Torrimex.Navsuite.RoutesTracks {
 			return new Route(id, name, curve);
 		}
 
+		/// <summary>A new route gets Curve.Loxodromic, the curve that loading gives every route.</summary>
+		public IRoute CreateRoute(Guid id, string name) {
+			return CreateRoute(id, name, Curve.Loxodromic);
+		}
+
 		public IRoutePoint CreateRoutePoint(GlobePoint pos) {
 			return new RoutePoint(pos);
 		}

@@ -285,7 +285,8 @@ namespace Torrimex.Navsuite.RoutesTracks
 					index = (int)_Args[1];
 					newPt = (GlobePoint)_Args[2];
 
-					point = NavSpace.RouteFactory.CreateRoutePoint(waypointid, newPt);
+					point = NavSpace.RouteFactory.CreateRoutePoint(newPt);
+					point.WayPointID = waypointid;
 					point.TimeCreated = DateTimeProvider.NSDateTime.Instance.UtcNow;
 					route.InsertAt(index, point);
 					Modified();

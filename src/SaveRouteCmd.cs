@@ -130,7 +130,7 @@ namespace Torrimex.Navsuite.RoutesTracks
 
 				Core.NavSpace.RouteLib.Save();
 
-				EventMediatorFacade.Publish( new RouteEventArgs( RouteEventType.Update, route.ID, Guid.Empty ) );
+				EventMediatorFacade.Publish( new RouteEventArgs( RouteEventType.Updated, route.ID, Guid.Empty ) );
 			}
 			catch ( Exception e )
 			{

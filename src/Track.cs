@@ -6,7 +6,6 @@ using Torrimex.Navsuite.Core;
 using Torrimex.Navsuite.Core.Commands;
 using Torrimex.Navsuite.SetupProperties;
 using Torrimex.Navsuite.VoyageControl;
-using ncQuantities;
 
 
 namespace Torrimex.Navsuite.RoutesTracks

@@ -1,0 +1,6 @@
+namespace Torrimex.Navsuite.CommandQueue {
+	/// <summary>A command that the command queue runs by calling Execute.</summary>
+	public interface ICommand {
+		object Execute();
+	}
+}

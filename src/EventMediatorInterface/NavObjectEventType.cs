@@ -1,0 +1,3 @@
+namespace Torrimex.Navsuite.EventMediatorInterface {
+	public enum NavObjectEventType { Created }
+}
