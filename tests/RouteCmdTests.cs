@@ -181,13 +181,16 @@ namespace Torrimex.Navsuite.Tests {
 
 		[Fact]
 		public void MoveDestinationPointChangesLeg() {
-			IRoute route = NewRoute("Move", P(59, 10), P(59, 11));
+			UserObject wp = NewWaypoint(P(59, 11));
+			IRoute route = NewRoute("Move", P(59, 10));
+			Run(route, RouteAction.InsertRoutePoint, wp.ID, -1, wp.Position);
 			Voyage.Route = route;
 			Voyage.Destination = 1;
 			Run(route, RouteAction.MoveRoutePoint, route.Point(1).ID, P(59.5, 11));
 			Assert.True(route.Point(1).Position.ExactlyEquals(P(59.5, 11)));
 			Assert.Equal(RouteEventType.LegChanged, ((RouteEventArgs)Events.Last()).Type);
 			Assert.True(Voyage.Calc.IsDirty);
+			Assert.Equal("WP", Voyage.DestinationName);
 		}
 
 		[Fact]
