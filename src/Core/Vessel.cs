@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Torrimex.Navsuite.Geo;
 using Torrimex.Navsuite.UserObjects;
@@ -18,15 +19,15 @@ namespace Torrimex.Navsuite.Core {
 			_Objects[uo.ID] = uo;
 		}
 
-		public UserObject Find(System.Guid id) {
+		public UserObject Find(Guid id) {
 			UserObject uo;
 			return _Objects.TryGetValue(id, out uo) ? uo : null;
 		}
 
-		public bool Contains(System.Guid id) {
+		public bool Contains(Guid id) {
 			return _Objects.ContainsKey(id);
 		}
 
-		Dictionary<System.Guid, UserObject> _Objects = new Dictionary<System.Guid, UserObject>();
+		Dictionary<Guid, UserObject> _Objects = new Dictionary<Guid, UserObject>();
 	}
 }
