@@ -120,7 +120,7 @@ namespace Torrimex.Navsuite.RoutesTracks {
 @"^1RH" +	// rh record
 @"\|(?<rid>[0-9A-F-]*)" +	// Route ID 
 @"\|(?<dt>\d{8}\-\d{6})" +	// Creation date and time
-@"\|(?<name>[^\|]*)" + // route name
+@"\|(?<name>.*)" + // route name, which may hold the separator
 @"\|(?<stop>[^\|]+)" + // index of the route point where we have stopped
 @"\|(?<keep>K?)" +
 @"\|(?<show>[01])" + // route is shown

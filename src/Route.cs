@@ -246,7 +246,7 @@ namespace Torrimex.Navsuite.RoutesTracks {
 			string id = _ID.ToString("N").ToUpper();
 
 			sb.Append('|').Append(id);
-			sb.Append('|').Append(_Created.ToString("yyyyMMdd-HHmmss"));
+			sb.Append('|').Append(_Created.ToString("yyyyMMdd-HHmmss", System.Globalization.CultureInfo.InvariantCulture));
 			sb.Append('|').Append(Name);
 			sb.Append('|').Append(_StoppedAt);
 			// An empty field means false; "K" means true, as in the parser's K? group.

@@ -358,8 +358,8 @@ namespace Torrimex.Navsuite.RoutesTracks
 							if (waypointid != System.Guid.Empty)
 							{
 								UserObject remainingWaypoint = (UserObject)NavSpace.UserObjectManager.Find(waypointid);
-								lib.UnlinkRoutePoint(point, remainingWaypoint);
-								point.WayPointID = System.Guid.Empty;
+								lib.UnlinkRoutePoint(remainingPoint, remainingWaypoint);
+								remainingPoint.WayPointID = System.Guid.Empty;
 
 								EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Updated, route.ID, new object[] { remainingPoint.ID }));
 							}
@@ -437,7 +437,10 @@ namespace Torrimex.Navsuite.RoutesTracks
 			// later chained actions therefore apply to the new route, not the one the command was
 			// built with.
 			if (_Next != null)
+			{
 				route = _Next.ExecuteChain(lib, route);
+				_Modified |= _Next._Modified;
+			}
 
 			return route;
 		}

@@ -83,7 +83,7 @@ namespace Torrimex.Navsuite.RoutesTracks {
 			string id = _RoutePointID.ToString("N").ToUpper();
 
 			sb.Append('|').Append(id);
-			sb.Append('|').Append(_Created.ToString("yyyyMMdd-HHmmss"));
+			sb.Append('|').Append(_Created.ToString("yyyyMMdd-HHmmss", System.Globalization.CultureInfo.InvariantCulture));
 			sb.Append('|').Append(UserObjectBuilder.LatLon(_Pos.LatDeg, true));
 			sb.Append('|').Append(UserObjectBuilder.LatLon(_Pos.LonDeg, false));
 			sb.Append('|'); if (_WaypointID != Guid.Empty) sb.Append(_WaypointID.ToString("N").ToUpper());

@@ -214,6 +214,13 @@ namespace Torrimex.Navsuite.Tests {
 			Assert.Equal("Chained", loaded.Name);
 			Assert.False(loaded.Display);
 			Assert.Equal(2, loaded.Count);
+
+			// A chain whose first step changes nothing still saves what a later step changed.
+			cmd = new RouteCmd(RouteAction.BeginEdit, route.ID);
+			cmd.Next(RouteAction.Name, "Edited");
+			cmd.Execute();
+			NavSpace.Start(Folder);
+			Assert.Equal("Edited", Lib.Find(route.ID).Name);
 		}
 
 		[Fact]

@@ -96,7 +96,7 @@ namespace Torrimex.Navsuite.Tests {
 		[Fact]
 		public void LibraryFileReadBackByNextStart() {
 			UserObject wp = NewWaypoint(P(59, 10));
-			IRoute route = NewRoute("Saved", P(59.123456, -10.5), P(-33.5, 151.25));
+			IRoute route = NewRoute("Saved|1", P(59.123456, -10.5), P(-33.5, 151.25));
 			new RouteCmd(RouteAction.InsertRoutePoint, route.ID, wp.ID, -1, wp.Position).Execute();
 			route.StoppedAt = 1;
 			route.KeepNavigating = true;
@@ -106,7 +106,7 @@ namespace Torrimex.Navsuite.Tests {
 			NavSpace.Start(Folder);
 			IRoute loaded = Assert.Single(Lib);
 			Assert.Equal(route.ID, loaded.ID);
-			Assert.Equal("Saved", loaded.Name);
+			Assert.Equal("Saved|1", loaded.Name);
 			Assert.Equal(route.TimeCreated.ToUniversalTime().ToString("s"), loaded.TimeCreated.ToUniversalTime().ToString("s"));
 			Assert.True(loaded.StoppedAt == 1 && loaded.KeepNavigating && !loaded.Display);
 			for (int i = 0; i < 3; i++) {
