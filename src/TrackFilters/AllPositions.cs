@@ -17,9 +17,9 @@ namespace Torrimex.Navsuite.RoutesTracks.TrackFilters {
 		/// call time, not from when pos was taken.
 		/// </summary>
 		public ITrackPoint Check(ITrack context, GlobePoint pos, Vector vec) {
-			Vessel clmce = NavSpace.Vessel;
+			Vessel vessel = NavSpace.Vessel;
 			return _TrackFactory.CreateTrackPoint(TrackPointCause.TC_SHIP, pos,
-				clmce.DepthBelowWater, clmce.WaterTemperature, clmce.GroundVector.Speed,
+				vessel.DepthBelowWater, vessel.WaterTemperature, vessel.GroundVector.Speed,
 				DateTimeProvider.NSDateTime.Instance.UtcNow);
 		}
 

@@ -50,11 +50,11 @@ namespace Torrimex.Navsuite.RoutesTracks.TrackFilters {
 			if (context.Count == 0)
 				return GetTrackPoint(TrackPointCause.TC_STOPPED, pos);
 
-			Distance ain = calc.Length(context.LastTrackPoint.Position, pos);
-			double ainNM = ain.InNM;
+			Distance moved = calc.Length(context.LastTrackPoint.Position, pos);
+			double movedNM = moved.InNM;
 			// Movements shorter than the minimum distance since the last point are ignored, even a
 			// large cross-track drift.
-			if (ainNM < GlobalProperties.Instance.TracksMinDistance.InNM)
+			if (movedNM < GlobalProperties.Instance.TracksMinDistance.InNM)
 				return null;
 
 			// With one point there is no leg yet, so the second point is added once the minimum
@@ -63,7 +63,7 @@ namespace Torrimex.Navsuite.RoutesTracks.TrackFilters {
 				return GetTrackPoint(TrackPointCause.TC_STOPPED, pos);
 
 			//create a new track point if the ship has travelled a given distance
-			if (ainNM > GlobalProperties.Instance.TracksDistanceToCreate.InNM)
+			if (movedNM > GlobalProperties.Instance.TracksDistanceToCreate.InNM)
 				return GetTrackPoint(TrackPointCause.TC_DISTANCE_ERROR, pos);
 
 			// XTD check only when underway
@@ -84,9 +84,9 @@ namespace Torrimex.Navsuite.RoutesTracks.TrackFilters {
 		}
 
 		private ITrackPoint GetTrackPoint(TrackPointCause cause, GlobePoint pos) {
-			Vessel clmce = NavSpace.Vessel;
+			Vessel vessel = NavSpace.Vessel;
 			return this._TrackFactory.CreateTrackPoint(cause, pos,
-				clmce.DepthBelowWater, clmce.WaterTemperature, clmce.GroundVector.Speed,
+				vessel.DepthBelowWater, vessel.WaterTemperature, vessel.GroundVector.Speed,
 				DateTimeProvider.NSDateTime.Instance.UtcNow);
 		}
 
