@@ -161,7 +161,7 @@ namespace Torrimex.Navsuite.RoutesTracks
 					{
 						waypointid = (Guid)arg;
 
-						waypoint = NavSpace.Find(waypointid) as IWayPoint;
+						waypoint = NavSpace.Find(waypointid);
 						if (waypoint == null)
 							throw new ApplicationException("Not a waypoint: " + waypointid);
 
@@ -357,7 +357,7 @@ namespace Torrimex.Navsuite.RoutesTracks
 
 							if (waypointid != System.Guid.Empty)
 							{
-								UserObject remainingWaypoint = (UserObject)NavSpace.UserObjectManager.Find(waypointid);
+								UserObject remainingWaypoint = NavSpace.UserObjectManager.Find(waypointid);
 								lib.UnlinkRoutePoint(remainingPoint, remainingWaypoint);
 								remainingPoint.WayPointID = System.Guid.Empty;
 

@@ -79,16 +79,16 @@ namespace Torrimex.Navsuite.RoutesTracks
 					// actually moves; an unchanged position is still assigned but raises nothing.
 					if ( voyage.RoutePoint( ) == rp )
 					{
-						if ( !(rp as IPosition).Position.ExactlyEquals( srp.Position ) )
+						if ( !rp.Position.ExactlyEquals( srp.Position ) )
 						{
-							(rp as IPosition).Position = srp.Position;
+							rp.Position = srp.Position;
 							voyage.PublishLegChanged( );
 						}
 						else
-							(rp as IPosition).Position = srp.Position;
+							rp.Position = srp.Position;
 					}
 					else
-						(rp as IPosition).Position = srp.Position;
+						rp.Position = srp.Position;
 				}
 				
 				//delete routepoints
