@@ -154,7 +154,7 @@ namespace Torrimex.Navsuite.RoutesTracks
 					// other type throws before anything is created.
 					if (arg is GlobePoint)
 					{
-						waypointid = System.Guid.Empty;
+						waypointid = Guid.Empty;
 						newPt = (GlobePoint)arg;
 					}
 					else if (arg is Guid)
@@ -202,7 +202,7 @@ namespace Torrimex.Navsuite.RoutesTracks
 					// Clearing the ID keeps the field in step with the library. The route object
 					// itself is still passed to later chained actions.
 					_RouteGuid = Guid.Empty;
-					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Deleted, route.ID, new object[] { System.Guid.Empty }));
+					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Deleted, route.ID, new object[] { Guid.Empty }));
 					break;
 
 				case RouteAction.Show:
@@ -227,7 +227,7 @@ namespace Torrimex.Navsuite.RoutesTracks
 					else 
 						route.Reverse();
 
-					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Updated, route.ID, new object[] { System.Guid.Empty }));
+					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Updated, route.ID, new object[] { Guid.Empty }));
 					Modified();
 					break;
 
@@ -237,10 +237,10 @@ namespace Torrimex.Navsuite.RoutesTracks
 					IRoute oldRoute = route;
 					route = route.Split(splitPointID, index);
 
-					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Updated, oldRoute.ID, new object[] { System.Guid.Empty }));
+					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Updated, oldRoute.ID, new object[] { Guid.Empty }));
 					lib.Add(route);
 
-					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Created, route.ID, new object[] { System.Guid.Empty }));
+					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Created, route.ID, new object[] { Guid.Empty }));
 					break;
 
 				case RouteAction.Copy:
@@ -253,7 +253,7 @@ namespace Torrimex.Navsuite.RoutesTracks
 					Guid copyID = (Guid)_Args[0];
 					route = route.Copy(copyID, name);
 					lib.Add(route);
-					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Copied, route.ID, new object[] { System.Guid.Empty }));
+					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Copied, route.ID, new object[] { Guid.Empty }));
 					break;
 
 				case RouteAction.Join:
@@ -263,11 +263,11 @@ namespace Torrimex.Navsuite.RoutesTracks
 					if (newRoute == null) throw new ApplicationException("Route not found (Join): " + joinRouteID);
 
 					route.Join(newRoute);
-					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Updated, route.ID, new object[] { System.Guid.Empty }));
+					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Updated, route.ID, new object[] { Guid.Empty }));
 					// The joined route is deleted with force after its points have been merged
 					// into this one.
 					lib.Delete(joinRouteID, true);
-					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Deleted, newRoute.ID, new object[] { System.Guid.Empty }));
+					EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Deleted, newRoute.ID, new object[] { Guid.Empty }));
 					break;
 
 				case RouteAction.BeginEdit:
@@ -317,7 +317,7 @@ namespace Torrimex.Navsuite.RoutesTracks
 						rptid = (Guid)_Args[0];
 						point = route.Point(rptid);
 						waypointid = point.WayPointID;
-						point.WayPointID = System.Guid.Empty;
+						point.WayPointID = Guid.Empty;
 						Modified();
 						EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Updated, route.ID, new object[] { point.ID, waypointid, false }));
 					}
@@ -355,11 +355,11 @@ namespace Torrimex.Navsuite.RoutesTracks
 							waypointid = remainingPoint.WayPointID;
 							GlobePoint remainingPos = remainingPoint.Position;
 
-							if (waypointid != System.Guid.Empty)
+							if (waypointid != Guid.Empty)
 							{
 								UserObject remainingWaypoint = NavSpace.UserObjectManager.Find(waypointid);
 								lib.UnlinkRoutePoint(remainingPoint, remainingWaypoint);
-								remainingPoint.WayPointID = System.Guid.Empty;
+								remainingPoint.WayPointID = Guid.Empty;
 
 								EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Updated, route.ID, new object[] { remainingPoint.ID }));
 							}
@@ -367,14 +367,14 @@ namespace Torrimex.Navsuite.RoutesTracks
 							// A non-active route left with one point is deleted without force.
 							lib.Delete(route.ID, false);
 							_RouteGuid = Guid.Empty;
-							EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Deleted, route.ID, new object[] { System.Guid.Empty }));
+							EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Deleted, route.ID, new object[] { Guid.Empty }));
 
 							//'alert' if its from active info to waypoint
-							if (waypointid == System.Guid.Empty)
+							if (waypointid == Guid.Empty)
 							{
 								//create the waypoint
 								IconDescriptor icon = GlobalProperties.Instance.ChartingDefaultWaypointIcon;
-								UserObject newWp = new UserObject(System.Guid.NewGuid());
+								UserObject newWp = new UserObject(Guid.NewGuid());
 								newWp.TimeCreated = DateTimeProvider.NSDateTime.Instance.UtcNow;
 								newWp.Position = remainingPos;
 								newWp.ColorID = icon.ColorID;
@@ -595,7 +595,7 @@ namespace Torrimex.Navsuite.RoutesTracks
 			IRoute route = NavSpace.RouteLib.Find(_RouteID);
 			route.Swap(_A, _B);
 			NavSpace.RouteLib.Save();
-			EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Updated, _RouteID, new object[] { System.Guid.Empty }));
+			EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Updated, _RouteID, new object[] { Guid.Empty }));
 
 			return true;
 		}

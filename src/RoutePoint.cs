@@ -22,7 +22,7 @@ namespace Torrimex.Navsuite.RoutesTracks {
 		}
 
 		internal RoutePoint(IWayPoint wp) {
-			_RoutePointID = System.Guid.NewGuid();
+			_RoutePointID = Guid.NewGuid();
 			// wp.Position is read before the null check, so a null wp throws here.
 			_Pos = wp.Position;
 			if (wp != null)

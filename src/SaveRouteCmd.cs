@@ -116,7 +116,7 @@ namespace Torrimex.Navsuite.RoutesTracks
 				for( int i = 0; i < route.Count; i++ )
 				{
 					Guid rpWptId = route.Point(i).WayPointID;
-					if( rpWptId != Guid.Empty && !Torrimex.Navsuite.Core.NavSpace.UserObjectManager.Contains(rpWptId) )
+					if( rpWptId != Guid.Empty && !Core.NavSpace.UserObjectManager.Contains(rpWptId) )
 					{
 						// invalid link - remove it
 						route.Point(i).WayPointID = Guid.Empty;
