@@ -93,8 +93,7 @@ namespace Torrimex.Navsuite.RoutesTracks {
 
 		public IRoutePoint WayPoint(Guid id) {
 			foreach (IRoutePoint rp in _RoutePoints) {
-				Guid wayPointID = rp.WayPointID;
-				if (wayPointID == id) 
+				if (rp.WayPointID == id) 
 					return rp;
 			}
 			return null;
@@ -203,10 +202,9 @@ namespace Torrimex.Navsuite.RoutesTracks {
 
 		/// <summary>Calculates the distance of this route along its projection curve.</summary> 
 		public Distance TotalDistance() {
-			Distance rcDistance = Distance.Zero;
 			// A route with fewer than two points has no legs, so its distance is zero.
 			if (Count < 2) 
-				return rcDistance;
+				return Distance.Zero;
 			return PartialDistance(Point(0).Position, 1);
 		}
 

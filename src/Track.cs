@@ -64,8 +64,7 @@ namespace Torrimex.Navsuite.RoutesTracks
 				if ( _Points.Count > 0 )
 				{
 					IGlobeCalc gc = GlobeCalc.Instance( Curve.Exact );
-					Distance dd = gc.Length( _Points[ _Points.Count - 1 ].Position, value.Position );
-					_TotalDistance += dd;
+					_TotalDistance += gc.Length( _Points[ _Points.Count - 1 ].Position, value.Position );
 				}
 				Add( value );
 			}

@@ -50,8 +50,7 @@ namespace Torrimex.Navsuite.RoutesTracks.TrackFilters {
 			if (context.Count == 0)
 				return GetTrackPoint(TrackPointCause.TC_STOPPED, pos);
 
-			Distance moved = calc.Length(context.LastTrackPoint.Position, pos);
-			double movedNM = moved.InNM;
+			double movedNM = calc.Length(context.LastTrackPoint.Position, pos).InNM;
 			// Movements shorter than the minimum distance since the last point are ignored, even a
 			// large cross-track drift.
 			if (movedNM < GlobalProperties.Instance.TracksMinDistance.InNM)
