@@ -125,9 +125,9 @@ namespace Torrimex.Navsuite.RoutesTracks
 			_LastVesselPosition = pos;
 
 			ITrackPoint tp;
-			// A cause of zero means a routine position, which goes through the filter; any other
-			// cause always records a point.
-			if ( cause == 0 )
+			// A routine position (TC_SHIP) goes through the filter; any other cause always records
+			// a point.
+			if ( cause == TrackPointCause.TC_SHIP )
 			{
 				tp = _Filter.Check( this, pos, vec );
 				if ( tp == null )
