@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Collections;
 using Torrimex.Navsuite.VoyageControl;
@@ -244,7 +245,7 @@ namespace Torrimex.Navsuite.RoutesTracks {
 			string id = _ID.ToString("N").ToUpper();
 
 			sb.Append('|').Append(id);
-			sb.Append('|').Append(_Created.ToString("yyyyMMdd-HHmmss", System.Globalization.CultureInfo.InvariantCulture));
+			sb.Append('|').Append(_Created.ToString("yyyyMMdd-HHmmss", CultureInfo.InvariantCulture));
 			sb.Append('|').Append(Name);
 			sb.Append('|').Append(_StoppedAt);
 			// An empty field means false; "K" means true, as in the parser's K? group.

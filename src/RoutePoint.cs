@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Collections;
 using Torrimex.Navsuite.VoyageControl;
@@ -83,7 +84,7 @@ namespace Torrimex.Navsuite.RoutesTracks {
 			string id = _RoutePointID.ToString("N").ToUpper();
 
 			sb.Append('|').Append(id);
-			sb.Append('|').Append(_Created.ToString("yyyyMMdd-HHmmss", System.Globalization.CultureInfo.InvariantCulture));
+			sb.Append('|').Append(_Created.ToString("yyyyMMdd-HHmmss", CultureInfo.InvariantCulture));
 			sb.Append('|').Append(UserObjectBuilder.LatLon(_Pos.LatDeg, true));
 			sb.Append('|').Append(UserObjectBuilder.LatLon(_Pos.LonDeg, false));
 			sb.Append('|'); if (_WaypointID != Guid.Empty) sb.Append(_WaypointID.ToString("N").ToUpper());
