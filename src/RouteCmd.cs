@@ -359,7 +359,6 @@ namespace Torrimex.Navsuite.RoutesTracks
 							{
 								UserObject remainingWaypoint = NavSpace.UserObjectManager.Find(waypointid);
 								lib.UnlinkRoutePoint(remainingPoint, remainingWaypoint);
-								remainingPoint.WayPointID = Guid.Empty;
 
 								EventMediatorFacade.Publish(new RouteEventArgs(RouteEventType.Updated, route.ID, new object[] { remainingPoint.ID }));
 							}
